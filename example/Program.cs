@@ -19,25 +19,30 @@ public static class Program {
 			Console.WriteLine(Run(line) ? Status() : Commands);
 	}
 
-	// Runs one command; false when it is not one.
+	// Runs one command; false, and nothing done, when it is not one.
 	public static bool Run(string line){
 		string[] words = line.Split(' ',StringSplitOptions.RemoveEmptyEntries);
 		player_mover game = player_mover.PlayerMover;
-		float seconds;
-		switch(string.Join(" ",words.Take(1))){
-			case "tap": Engine.Frame(true); Engine.Frame(); return words.Length == 1;
-			case "pause": Press(game.pause_btn,game.Pause); return words.Length == 1;
-			case "restart": Press(game.restart,game.Restart); return words.Length == 1;
-			case "share": game.preshot(); return words.Length == 1;
-			case "rate": Press(RateUsManager._instance.panel,RateUsManager._instance.rate); return words.Length == 1;
-			case "escape": Engine.Frame(false,true); return words.Length == 1;
-			case "touch" when words.Length == 2: Touch(words[1]); return true;
-			case "hold" or "wait" when words.Length == 2 && float.TryParse(words[1],NumberStyles.Float,CultureInfo.InvariantCulture,out seconds):
-				for(int i=Mathf.RoundToInt(seconds/Engine.step);i>0;i--)
-					Engine.Frame(words[0] == "hold");
-				return true;
+		switch(words.Length == 1 ? words[0] : null){
+			case "tap": Engine.Frame(true); Engine.Frame(); return true;
+			case "pause": Press(game.pause_btn,game.Pause); return true;
+			case "restart": Press(game.restart,game.Restart); return true;
+			case "share": game.preshot(); return true;
+			case "rate": Press(RateUsManager._instance.panel,RateUsManager._instance.rate); return true;
+			case "escape": Engine.Frame(false,true); return true;
 		}
-		return false;
+		if(words.Length != 2)
+			return false;
+		if(words[0] == "touch"){
+			Touch(words[1]);
+			return true;
+		}
+		float seconds;
+		if((words[0] != "hold" && words[0] != "wait") || !float.TryParse(words[1],NumberStyles.Float,CultureInfo.InvariantCulture,out seconds))
+			return false;
+		for(int i=Mathf.RoundToInt(seconds/Engine.step);i>0;i--)
+			Engine.Frame(words[0] == "hold");
+		return true;
 	}
 
 	// The player touches the lowest active object with that tag.

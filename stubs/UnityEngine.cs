@@ -127,7 +127,7 @@ namespace UnityEngine {
 		public T GetComponentInChildren<T>() {
 			T own = GetComponent<T>();
 			if (own != null) return own;
-			foreach (GameObject g in live.ToArray()) {
+			foreach (GameObject g in live) {
 				if (g.transform.parent != transform) continue;
 				T found = g.GetComponentInChildren<T>();
 				if (found != null) return found;
