@@ -33,7 +33,7 @@ public class iTween : MonoBehaviour {
 	public static void MoveTo(GameObject target, Vector3 position, float time) {
 		Transform t = target.transform;
 		Vector3 from = t.position;
-		Add(target, Hash("time", time), k => t.position = from + (position - from) * Math.Min(k, 1f));
+		Add(target, Hash("time", time), k => t.position = from + (position - from) * k);
 	}
 
 	static float Get(Hashtable args, string key, float fallback) {
@@ -51,7 +51,7 @@ public class iTween : MonoBehaviour {
 	void Update() {
 		elapsed += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 		if (elapsed < delay) return;
-		float k = time > 0 ? (elapsed - delay) / time : 1f;
+		float k = time > 0 ? Math.Min((elapsed - delay) / time, 1f) : 1f;
 		apply(k);
 		if (k >= 1f) Destroy(this);
 	}
