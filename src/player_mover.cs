@@ -620,7 +620,7 @@ public class player_mover : MonoBehaviour {
 					// An integer Random.Range excludes the upper bound, so this rolls 1 or 2 for
 					// an even choice between the two rotations.
 					if(UnityEngine.Random.Range(1,3)==1){
-						temp.transform.rotation = new Quaternion(0,0,0,0);
+						temp.transform.rotation = new Quaternion(0,0,0,1);
 					}
 					else{
 						temp.transform.rotation = new Quaternion(0,0,180,0);
@@ -658,7 +658,7 @@ public class player_mover : MonoBehaviour {
         }
         if(index==2 || index==3 || index == 4 || index == 5){
 			GameObject obj = SpawnManager._instance.pickupCylinder();
-            if(UnityEngine.Random.Range(0,1)==0){
+            if(UnityEngine.Random.Range(0,2)==0){
 				obj.transform.Rotate(new Vector3(0,0,180));
             }
             else{
@@ -1073,6 +1073,8 @@ public class player_mover : MonoBehaviour {
 	IEnumerator postomg(){
 		while(streak_check==8 && !gameover){
 			yield return new WaitForSeconds(1f);
+			if(streak_check!=8 || gameover)
+				break;
 			sfx_controller.sfx.playomgstreak();		
 			base_point.transform.position-= new Vector3(0,50,0);
 			streak_text.text="OMG! +50";
