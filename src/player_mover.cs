@@ -92,7 +92,7 @@ public class player_mover : MonoBehaviour {
 	public static player_mover PlayerMover;
 	public List<int> SpawnIndexRanges;
 	public TrailRenderer speed_trail;
-	private static string StaticSubstitute="ABCD";
+	private static string score_string;
 	// region Awake
 
 	void Awake() {
@@ -185,17 +185,17 @@ public class player_mover : MonoBehaviour {
 	/// Places five opening obstacles from indices 0 to 2, each about 2 units above the last, then
 	/// points spawnposition at the last one placed so collision spawns continue from there.
 	/// </summary>
-	public  void initial_lauda(){
+	public  void initial_spawn(){
 
 		for(int i=0;i<5;i++){
 			init = new Vector3(0,init.y+2f+UnityEngine.Random.Range(-0.5f,0.5f),0);
 			init.x = UnityEngine.Random.Range(-0.5f,0.5f);
-			GameObject temp = selectFromPool(UnityEngine.Random.Range(0,3));
-			if(temp!=null){
-				temp.SetActive(true);
-				temp.transform.position=init;
+			GameObject obstacle = selectFromPool(UnityEngine.Random.Range(0,3));
+			if(obstacle!=null){
+				obstacle.SetActive(true);
+				obstacle.transform.position=init;
 				NumberOfObstacles++;
-				init_last = temp.transform.position;
+				init_last = obstacle.transform.position;
 			}
 			spawnposition = new Vector3(0,(init_last.y)+UnityEngine.Random.Range(-0.5f,0.5f),0);
 		}	
@@ -259,7 +259,7 @@ public class player_mover : MonoBehaviour {
 		pause_btn.SetActive(true);
 		player.GetComponent<PolygonCollider2D>().enabled=true;
 		MaxSpeed=5f;
-		initial_lauda();
+		initial_spawn();
 	
 
 	}
@@ -294,10 +294,10 @@ public class player_mover : MonoBehaviour {
 
 	/// <summary>
 	/// Each *_achmt counter increases on every game where its condition holds, so the unlock board
-	/// shows only when it first reaches 1. x counts how many theme conditions hold this game.
+	/// shows only when it first reaches 1. themes counts how many theme conditions hold this game.
 	/// </summary>
 	void check_achievements(){
-		int x=0;
+		int themes=0;
 		if(localstreakcount> PlayerPrefs.GetInt("higheststreak")){
 			PlayerPrefs.SetInt("higheststreak",localstreakcount);
 		}
@@ -308,7 +308,7 @@ public class player_mover : MonoBehaviour {
 
 		if(PlayerPrefs.GetInt("highscore")>=300){
 			
-			x++;
+			themes++;
 			PlayerPrefs.SetInt("popoye_achmt",PlayerPrefs.GetInt("popoye_achmt")+1);
 
 			if(PlayerPrefs.GetInt("popoye_achmt")==1){
@@ -323,7 +323,7 @@ public class player_mover : MonoBehaviour {
 
 		if(PlayerPrefs.GetInt("gamesplayed")==10){
 
-			x++;
+			themes++;
 			PlayerPrefs.SetInt("honey_achmt",PlayerPrefs.GetInt("honey_achmt")+1);
 			if(PlayerPrefs.GetInt("honey_achmt")==1){
 				
@@ -333,7 +333,7 @@ public class player_mover : MonoBehaviour {
 			}	
 		}
 		if(PlayerPrefs.GetInt("streakcount")>=300){
-			x++;
+			themes++;
 			PlayerPrefs.SetInt("daisy_achmt",PlayerPrefs.GetInt("daisy_achmt")+1);
 			if(PlayerPrefs.GetInt("daisy_achmt")==1){
 				
@@ -344,7 +344,7 @@ public class player_mover : MonoBehaviour {
 		}
 		if(PlayerPrefs.GetInt("total")>=10000){
 
-			x++;
+			themes++;
 			PlayerPrefs.SetInt("space_achmt",PlayerPrefs.GetInt("space_achmt")+1);
 			if(PlayerPrefs.GetInt("space_achmt")==1){
 				
@@ -355,7 +355,7 @@ public class player_mover : MonoBehaviour {
 		}	
 
 		if(PlayerPrefs.GetInt("highscore")>=1000){
-			x++;
+			themes++;
 			PlayerPrefs.SetInt("red_achmt",PlayerPrefs.GetInt("red_achmt")+1);
 			if(PlayerPrefs.GetInt("red_achmt")==1){
 				
@@ -365,7 +365,7 @@ public class player_mover : MonoBehaviour {
 			}	
 		}
 		if(PlayerPrefs.GetInt("total")>=25000){
-			x++;
+			themes++;
 			PlayerPrefs.SetInt("chuck_achmt",PlayerPrefs.GetInt("chuck_achmt")+1);
 			if(PlayerPrefs.GetInt("chuck_achmt")==1){
 				
@@ -376,7 +376,7 @@ public class player_mover : MonoBehaviour {
 		}
 
 		if(PlayerPrefs.GetInt("total")>=25000){
-			x++;
+			themes++;
 			PlayerPrefs.SetInt("deep_achmt",PlayerPrefs.GetInt("deep_achmt")+1);
 			if(PlayerPrefs.GetInt("deep_achmt")==1){
 				
@@ -387,7 +387,7 @@ public class player_mover : MonoBehaviour {
 		}
 
 		if(PlayerPrefs.GetInt("higheststreak")>=50){
-			x++;
+			themes++;
 			PlayerPrefs.SetInt("mordor_achmt",PlayerPrefs.GetInt("mordor_achmt")+1);
 			if(PlayerPrefs.GetInt("mordor_achmt")==1){
 				
@@ -403,7 +403,7 @@ public class player_mover : MonoBehaviour {
 			GooglePlayGamesManager.gpg.unlockAchievement("CgkIkbD58bUdEAIQDw",100);
 		}
 		// An achievement unlocks when at least four theme conditions hold.
-		if(x>=4){
+		if(themes>=4){
 			GooglePlayGamesManager.gpg.unlockAchievement("CgkIkbD58bUdEAIQAw",100);
 		}
 		if(PlayerPrefs.GetInt("longstreakcount")>=3){
@@ -607,29 +607,29 @@ public class player_mover : MonoBehaviour {
 				spawnposition.y+=0.2f;
 			}
 			
-			GameObject temp = selectFromPool(ref_ind);
-			if(temp!=null){
-				temp.transform.position = spawnposition;
-				temp.SetActive(true);
+			GameObject obstacle = selectFromPool(ref_ind);
+			if(obstacle!=null){
+				obstacle.transform.position = spawnposition;
+				obstacle.SetActive(true);
 				NumberOfObstacles++;
 
-				set_size(temp,size,ref_ind);
+				set_size(obstacle,size,ref_ind);
 				spawnposition = classifyMovablePositions(ref_ind,spawnposition);
 
 				if(ref_ind==6){
 					// An integer Random.Range excludes the upper bound, so this rolls 1 or 2 for
 					// an even choice between the two rotations.
 					if(UnityEngine.Random.Range(1,3)==1){
-						temp.transform.rotation = new Quaternion(0,0,0,1);
+						obstacle.transform.rotation = new Quaternion(0,0,0,1);
 					}
 					else{
-						temp.transform.rotation = new Quaternion(0,0,180,0);
+						obstacle.transform.rotation = new Quaternion(0,0,180,0);
 					}
 				}
 				// Mirrors these obstacles horizontally half the time.
 				if(ref_ind==10 || ref_ind==8 || ref_ind==11){
 					if(UnityEngine.Random.Range(0,2)==0)
-						temp.transform.localScale = new Vector3(temp.transform.localScale.x * -1,temp.transform.localScale.y,temp.transform.localScale.z);
+						obstacle.transform.localScale = new Vector3(obstacle.transform.localScale.x * -1,obstacle.transform.localScale.y,obstacle.transform.localScale.z);
 				}
 				lastSpawnnedIndex = ref_ind;
 								
@@ -736,10 +736,10 @@ public class player_mover : MonoBehaviour {
 	/// <summary>
 	/// Only indices 0 to 5 take the rolled size; other obstacles keep their pooled scale.
 	/// </summary>
-	void set_size(GameObject k,float size,int refIndex){
+	void set_size(GameObject obstacle,float size,int refIndex){
 		
 		if( (refIndex>=0 && refIndex<=5)){
-			k.transform.localScale= new Vector3(size,size,0.0f);
+			obstacle.transform.localScale= new Vector3(size,size,0.0f);
 		}
 	}
 	/// <summary>
@@ -1090,14 +1090,14 @@ public class player_mover : MonoBehaviour {
 	void set_score(){
 
 		if(score!=OldScore){
-			StaticSubstitute=Mathf.RoundToInt(score).ToString();
+			score_string=Mathf.RoundToInt(score).ToString();
 			if(score<=999){
-				score_txt.text=StaticSubstitute;
-				Gmscore_txt.text = StaticSubstitute;
+				score_txt.text=score_string;
+				Gmscore_txt.text = score_string;
 			}
 			else{
-				score_txt.text=StaticSubstitute;
-				Gmscore_txt.text=StaticSubstitute;
+				score_txt.text=score_string;
+				Gmscore_txt.text=score_string;
 			}
 			OldScore=score;
 		}
