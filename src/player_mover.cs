@@ -93,7 +93,6 @@ public class player_mover : MonoBehaviour {
 	public List<int> SpawnIndexRanges;
 	public TrailRenderer speed_trail;
 	private static string score_string;
-	// region Awake
 
 	void Awake() {
 
@@ -142,7 +141,6 @@ public class player_mover : MonoBehaviour {
   
 	
 	}
-	//End region Awake
 
 
 	IEnumerator UnPause(){
@@ -208,7 +206,6 @@ public class player_mover : MonoBehaviour {
 		NativeShare.shareService.ShareScreenshotWithText("I scored "+ Mathf.RoundToInt(score) +" in Sine Line. Think you can beat that?\nhttps://play.google.com/store/apps/details?id=com.BradeLor.SineLine");
 		yield return 0;
 	}
-	//region Core
 	void Start () {
 
 		right = GameObject.FindGameObjectWithTag("right_goda");
@@ -760,7 +757,6 @@ public class player_mover : MonoBehaviour {
 		}
 		
 	}
-	// region Update
 
 	
 	public void start_move(){
