@@ -710,7 +710,7 @@ public class player_mover : MonoBehaviour {
 		Vector3 result = spawnPos;
 		if(index >= 5){
 			//these are the movable obstacles, we need to modify spawn pos here.
-			if(index >= 6 || index == 9){
+			if(index >= 6){
 				result=new Vector3(0,spawnPos.y + 0.3f + UnityEngine.Random.Range(-0.1f,0.1f),spawnPos.z);
 			}
 			if(index==7){
@@ -914,7 +914,7 @@ public class player_mover : MonoBehaviour {
 			// Each streak tier checks the streak_check value left by the tier before, so tiers
 			// fire once per hold and strictly in order: over 1 s gives short, over 2 s streak, and
 			// so on up to over 8 s OMG.
-			if(streak_time>1 && streak_check ==0 && streak_check==0){
+			if(streak_time>1 && streak_check ==0){
 
                   PlayerPrefs.SetInt("streakcount", PlayerPrefs.GetInt("streakcount") + 1);
                   PlayerPrefs.SetInt("shortstreakcount",  PlayerPrefs.GetInt("shortstreakcount") + 1);
@@ -932,7 +932,7 @@ public class player_mover : MonoBehaviour {
 				
 			}
 			
-			if(streak_time>2 && streak_check==1 && streak_check==1){
+			if(streak_time>2 && streak_check==1){
 
 				  streak_check=2;
                   PlayerPrefs.SetInt("streakcount", PlayerPrefs.GetInt("streakcount") + 1);
@@ -1087,14 +1087,8 @@ public class player_mover : MonoBehaviour {
 
 		if(score!=OldScore){
 			score_string=Mathf.RoundToInt(score).ToString();
-			if(score<=999){
-				score_txt.text=score_string;
-				Gmscore_txt.text = score_string;
-			}
-			else{
-				score_txt.text=score_string;
-				Gmscore_txt.text=score_string;
-			}
+			score_txt.text=score_string;
+			Gmscore_txt.text = score_string;
 			OldScore=score;
 		}
 		
