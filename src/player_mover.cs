@@ -481,10 +481,10 @@ public class player_mover : MonoBehaviour {
 		// Totals up to 999 print in full; larger totals print whole thousands, so 12,345 shows as
 		// "12K".
 		if(PlayerPrefs.GetInt("total")<=999){
-			total_txt.text="TOTAL  "+ PlayerPrefs.GetInt("total") + string.Empty;
+			total_txt.text="TOTAL  "+ PlayerPrefs.GetInt("total");
 		}
 		else{
-			total_txt.text ="TOTAL  "+ (PlayerPrefs.GetInt("total")/1000).ToString() + "K";
+			total_txt.text ="TOTAL  "+ (PlayerPrefs.GetInt("total")/1000) + "K";
 		}
 		
 		
@@ -493,7 +493,7 @@ public class player_mover : MonoBehaviour {
 			PlayerPrefs.SetInt("highscore",Mathf.RoundToInt(score));
 			GooglePlayGamesManager.gpg.ReportScore("CgkIkbD58bUdEAIQGA",PlayerPrefs.GetInt("highscore"));
 		}
-		highscore_txt.text="BEST "+ PlayerPrefs.GetInt("highscore") + string.Empty;
+		highscore_txt.text="BEST "+ PlayerPrefs.GetInt("highscore");
 
 		for(int i=0;i<10;i++){					
 			restart.GetComponent<CanvasGroup>().alpha+=0.1f;
@@ -583,8 +583,7 @@ public class player_mover : MonoBehaviour {
 			if(size>=0.25){
 				spawnposition.x=UnityEngine.Random.Range(-0.4f,0.4f);
 			}
-			int ref_ind =0;	
-			ref_ind = UnityEngine.Random.Range(0,SetIndexWRTScore());
+			int ref_ind = UnityEngine.Random.Range(0,SetIndexWRTScore());
 			// After an index above 6, other than 9, the next obstacle gets one extra unit of
 			// spacing.
 			if(lastSpawnnedIndex > 6 && lastSpawnnedIndex!=9){
@@ -689,15 +688,11 @@ public class player_mover : MonoBehaviour {
 	/// bound is obstacles.Length + 1.
 	/// </summary>
 	int SetIndexWRTScore(){
-		int result = 6;		
-		
 		if(score<obstacles.Length*spawnScoreSlab){
 			int levelNum = (int)score/spawnScoreSlab;
-			result = 6 + levelNum;
-			return result;
+			return 6 + levelNum;
 		}else{
-			result = obstacles.Length + 1;
-			return result;
+			return obstacles.Length + 1;
 		}
 	}
 
@@ -723,9 +718,6 @@ public class player_mover : MonoBehaviour {
 				// Index 11 leaves a gap of about 8 units before the next obstacle.
 				result=new Vector3(0,spawnPos.y + 8f + UnityEngine.Random.Range(0f,0.3f),spawnPos.z);
 			}
-		}
-		else{
-			result = spawnPos;
 		}
 		return result;
 	}
