@@ -92,7 +92,6 @@ public class player_mover : MonoBehaviour {
 	public static player_mover PlayerMover;
 	public List<int> SpawnIndexRanges;
 	public TrailRenderer speed_trail;
-	private static string score_string;
 
 	void Awake() {
 
@@ -1078,7 +1077,7 @@ public class player_mover : MonoBehaviour {
 	void set_score(){
 
 		if(score!=OldScore){
-			score_string=Mathf.RoundToInt(score).ToString();
+			string score_string=Mathf.RoundToInt(score).ToString();
 			score_txt.text=score_string;
 			Gmscore_txt.text = score_string;
 			OldScore=score;
